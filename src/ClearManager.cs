@@ -3,6 +3,11 @@ using UnityEngine.SceneManagement;
 
 public partial class ClearManager : MonoBehaviour
 {
+    // Interstitial ad ids; placeholders until the app is registered.
+    const string IMOBILE_INTERSTITIAL_PID = "YOUR_PUBLISHER_ID";
+    const string IMOBILE_INTERSTITIAL_MID = "YOUR_MEDIA_ID";
+    const string IMOBILE_INTERSTITIAL_SID = "YOUR_INTERSTITIAL_SPOT_ID";
+
     // Use this for initialization
     void Awake()
     {

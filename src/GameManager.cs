@@ -4,6 +4,42 @@ using UnityEngine.UI;
 
 public partial class GameManager : MonoBehaviour
 {
+    // Wall numbers of the close-ups, for the switches and checks below.
+    const int WALL_15 = 15; const int WALL_16 = 16; const int WALL_17 = 17; const int WALL_18 = 18;
+    const int WALL_19 = 19; const int WALL_20 = 20; const int WALL_21 = 21; const int WALL_22 = 22;
+    const int WALL_23 = 23; const int WALL_24 = 24; const int WALL_25 = 25; const int WALL_26 = 26;
+    const int WALL_27 = 27; const int WALL_28 = 28;
+
+    int wallNo;
+    int iStartMode;
+    int iSelectedItem;
+    int iMode;
+
+    // Items and jewels held, and jewels fitted on wall 28.
+    bool doesToolBoxHave, doesDriverHave, doesDispenserHave, doesBottleHave, doesCompactHave, doesBagHave, doesBookHave;
+    bool doesJewelA_Have, doesJewelB_Have, doesJewelC_Have, doesJewelD_Have, doesJewelE_Have, doesJewelF_Have;
+    bool doesJewelA_Fit, doesJewelB_Fit, doesJewelC_Fit, doesJewelD_Fit, doesJewelE_Fit, doesJewelF_Fit;
+
+    public GameObject panelWalls;
+    public GameObject imageWall13, imageWall16, imageWall17, imageWall20, imageWall26, imageWall27, imageWall28;
+    // Item icons.
+    public GameObject imageToolBox, imageDriver, imageDispenser, imageBottle, imageCompact, imageBag, imageBook;
+    public GameObject imageJewelA, imageJewelB, imageJewelC, imageJewelD, imageJewelE, imageJewelF;
+    // Pick-up buttons.
+    public GameObject buttonToolBox, buttonDriver, buttonDispenser, buttonBottle, buttonCompact, buttonBag, buttonBook;
+    public GameObject buttonJewelA, buttonJewelB, buttonJewelC, buttonJewelD, buttonJewelE, buttonJewelF;
+    public GameObject buttonLeft, buttonRight, buttonBack;
+    public GameObject buttonMessage, textMessage, buttonPicture, imagePicture, textComment;
+    public Canvas canvasSettings, canvasSaveConfirm;
+
+    public Sprite back13_1, back16_1, back16_2, back16_3, back17_1, back17_2, back17_3, back20_1, back20_3;
+    public Sprite back26_1, back26_2, back27_1, back27_2, back28_7;
+    public Sprite imgItemFrame, imgItemFrameSelect, imgBookPicture, imgCompact2;
+    public Sprite imgJewelA_Fit, imgJewelB_Fit, imgJewelC_Fit, imgJewelD_Fit, imgJewelE_Fit, imgJewelF_Fit, imgJewelNone_FIT;
+    // Item frames, position p at index p - 1, and the six slots of wall 28.
+    public GameObject[] buttonIcon = new GameObject[14];
+    public GameObject[] imageSlot = new GameObject[6];
+
     void Start()
     {
     }
@@ -778,6 +814,9 @@ public partial class GameManager : MonoBehaviour
 
     void ClearButtons()
     {
+        // A move closes what it leaves open: the message and the picture.
+        buttonMessage.SetActive(false);
+        buttonPicture.SetActive(false);
     }
 
     // Update is called once per frame

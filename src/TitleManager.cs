@@ -3,6 +3,14 @@ using UnityEngine.SceneManagement;
 
 public partial class TitleManager : MonoBehaviour
 {
+    // Ad spot ids; placeholders until the app is registered.
+    const string IMOBILE_BANNER_SID = "YOUR_BANNER_SPOT_ID";
+    const string IMOBILE_UNDERBANNER_SID = "YOUR_UNDERBANNER_SPOT_ID";
+
+    public static int startMode;
+    int adBannerViewId;
+    int adUnderBannerViewId;
+
     void Awake()
     {
         // 初期化
