@@ -382,9 +382,9 @@ public partial class GameManager : MonoBehaviour
         // 「ジュエルＡ」選択
         else if (iTapItemPosition == 3)
         {
-            // The jewel icons only keep the selection made above. PushFill reads that selection to
-            // place them.
-            if (doesJewelA_Have == true && doesJewelA_Fit == false)
+            // The jewel icons only keep the selection made above, and a deselect there stays.
+            // PushFill reads that selection to place them.
+            if (iSelectedItem != -1 && doesJewelA_Have == true && doesJewelA_Fit == false)
             {
                 iSelectedItem = 3;
             }
@@ -392,7 +392,7 @@ public partial class GameManager : MonoBehaviour
         // 「ジュエルＢ」選択
         else if (iTapItemPosition == 5)
         {
-            if (doesJewelB_Have == true && doesJewelB_Fit == false)
+            if (iSelectedItem != -1 && doesJewelB_Have == true && doesJewelB_Fit == false)
             {
                 iSelectedItem = 5;
             }
@@ -400,7 +400,7 @@ public partial class GameManager : MonoBehaviour
         // 「ジュエルＣ」選択
         else if (iTapItemPosition == 7)
         {
-            if (doesJewelC_Have == true && doesJewelC_Fit == false)
+            if (iSelectedItem != -1 && doesJewelC_Have == true && doesJewelC_Fit == false)
             {
                 iSelectedItem = 7;
             }
@@ -408,7 +408,7 @@ public partial class GameManager : MonoBehaviour
         // 「ジュエルＤ」選択
         else if (iTapItemPosition == 9)
         {
-            if (doesJewelD_Have == true && doesJewelD_Fit == false)
+            if (iSelectedItem != -1 && doesJewelD_Have == true && doesJewelD_Fit == false)
             {
                 iSelectedItem = 9;
             }
@@ -416,7 +416,7 @@ public partial class GameManager : MonoBehaviour
         // 「ジュエルＥ」選択
         else if (iTapItemPosition == 11)
         {
-            if (doesJewelE_Have == true && doesJewelE_Fit == false)
+            if (iSelectedItem != -1 && doesJewelE_Have == true && doesJewelE_Fit == false)
             {
                 iSelectedItem = 11;
             }
@@ -424,7 +424,7 @@ public partial class GameManager : MonoBehaviour
         // 「ジュエルＦ」選択
         else if (iTapItemPosition == 13)
         {
-            if (doesJewelF_Have == true && doesJewelF_Fit == false)
+            if (iSelectedItem != -1 && doesJewelF_Have == true && doesJewelF_Fit == false)
             {
                 iSelectedItem = 13;
             }
@@ -586,6 +586,8 @@ public partial class GameManager : MonoBehaviour
                 DisplayMessage("ジュエル B をフィットさせた");
             }
         }
+        // A fitted jewel's frame is cleared with its selection.
+        DisplayIconButtons();
     }
 
     void DisplayMessage(string msg)

@@ -189,6 +189,9 @@ public class GameTests
     {
         Play("PushStartButton 1");
         Tap(TakeEverything);
+        // A jewel tapped twice is deselected and fits nowhere.
+        Tap("PushItemSelect 3", "PushItemSelect 3", "PushFill 1");
+        Assert.Equal("imgJewelNone_FIT", Sprite(Game.imageSlot[1]));
         FitJewels(6);
         Tap("PushButtonBack", "PushButtonWall 28");
         string[] fitted = { "imgJewelF_Fit", "imgJewelA_Fit", "imgJewelC_Fit", "imgJewelB_Fit", "imgJewelD_Fit", "imgJewelE_Fit" };
