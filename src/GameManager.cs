@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public partial class GameManager : MonoBehaviour
 {
-    // Wall numbers of the close-ups, for the switches and checks below.
+    // Wall numbers, for the switches and checks below.
     const int WALL_15 = 15; const int WALL_16 = 16; const int WALL_17 = 17; const int WALL_18 = 18;
     const int WALL_19 = 19; const int WALL_20 = 20; const int WALL_21 = 21; const int WALL_22 = 22;
     const int WALL_23 = 23; const int WALL_24 = 24; const int WALL_25 = 25; const int WALL_26 = 26;
@@ -132,7 +132,7 @@ public partial class GameManager : MonoBehaviour
             case 12:
                 wallNo = 9;
                 break;
-            case 23:
+            case WALL_23:
                 wallNo = 12;
                 break;
         }
@@ -154,7 +154,7 @@ public partial class GameManager : MonoBehaviour
             case 12:
                 wallNo = WALL_23;
                 break;
-            case 23:
+            case WALL_23:
                 wallNo = 1;
                 break;
         }
@@ -172,16 +172,16 @@ public partial class GameManager : MonoBehaviour
             case 4: case 5: case 6: wallNo = WALL_23; break;
             case 8: wallNo = 12; break;
             case 13: wallNo = 12; break;
-            case 15: wallNo = 12; break;
-            case 16: wallNo = WALL_15; break;
-            case 17: wallNo = WALL_15; break;
-            case 19: wallNo = 2; break;
-            case 20: wallNo = WALL_19; break;
-            case 22: wallNo = 9; break;
-            case 25: wallNo = 8; break;
-            case 26: wallNo = WALL_25; break;
-            case 27: wallNo = WALL_25; break;
-            case 28: wallNo = 5; break;
+            case WALL_15: wallNo = 12; break;
+            case WALL_16: wallNo = WALL_15; break;
+            case WALL_17: wallNo = WALL_15; break;
+            case WALL_19: wallNo = 2; break;
+            case WALL_20: wallNo = WALL_19; break;
+            case WALL_22: wallNo = 9; break;
+            case WALL_25: wallNo = 8; break;
+            case WALL_26: wallNo = WALL_25; break;
+            case WALL_27: wallNo = WALL_25; break;
+            case WALL_28: wallNo = 5; break;
             case 29: wallNo = 12; break;
         }
         DisplayWall();
@@ -717,7 +717,7 @@ public partial class GameManager : MonoBehaviour
         // The four main walls turn left and right; every other wall only has Back.
         switch (wallNo)
         {
-            case 1: case 9: case 12: case 23:
+            case 1: case 9: case 12: case WALL_23:
                 buttonLeft.SetActive(true);
                 buttonRight.SetActive(true);
                 buttonBack.SetActive(false);
