@@ -1,4 +1,4 @@
-// One test a job of ../shared/GAME.md, then the rules the jobs rest on. Each goes through the
+// One test for each part of play, then the rules that play rests on. Each goes through the
 // scripts as the player joins them: it loads a scene and taps handlers by name, then reads what a
 // person would see and what PlayerPrefs holds.
 using System;
@@ -252,7 +252,7 @@ public class GameTests
         Assert.False(Game.buttonMessage.activeSelf || Game.buttonPicture.activeSelf);
     }
 
-    // The rules the jobs rest on.
+    // The rules that play rests on.
 
     [Fact]
     public void WrongJewelChangesNothingAndFittedJewelCantBeTakenAgain()
